@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.Networking;
+
+public class BulletController : MonoBehaviour
+{
+    public NetworkInstanceId senderID;
+}
