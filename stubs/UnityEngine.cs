@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine and its UNet networking: the members the scripts and example/ call; no drawing, sound or physics.
+// Stand-in for Unity and its UNet networking: the members called here, with no drawing, sound or physics.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

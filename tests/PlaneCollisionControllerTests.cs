@@ -80,6 +80,7 @@ public class PlaneCollisionControllerTests
     {
         Program.Hit(plane, "Elevator:0");
         Program.Hit(plane, "Rudder:0");
+        Program.Hit(plane, "Elevator:12:trigger");
         Assert.True(plane.elGone && plane.rudderGone && !plane.wingGone);
         Assert.Equal(0.5f, plane.liftMultiplier);
         Program.Hit(plane, "Wing:0");
@@ -117,6 +118,7 @@ public class PlaneCollisionControllerTests
     {
         plane.isLocalPlayer = false;
         Program.Hit(plane, "Body:0");
-        Assert.True(Part("Body").isAttached);
+        Program.Hit(plane, "Body:12:trigger");
+        Assert.Equal(0, Part("Body").cut);
     }
 }

@@ -97,7 +97,7 @@ public class PlaneCollisionController : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (other.gameObject.layer == 12)
+        if (pC.isLocalPlayer && isAttached && other.gameObject.layer == 12)
         {
             Collide(true);
         }
