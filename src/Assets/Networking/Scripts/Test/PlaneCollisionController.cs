@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Networking;
 
 public class PlaneCollisionController : MonoBehaviour
 {
@@ -49,8 +48,7 @@ public class PlaneCollisionController : MonoBehaviour
                     {
                         pC.SpawnParticlesFunc(transform.position, true, false);
                         doubleDamage = true;
-                        NetworkInstanceId id = pC.netId;
-                        if (other.gameObject.GetComponent<BulletController>().senderID == id)
+                        if (other.gameObject.GetComponent<BulletController>().senderID == pC.netId)
                         {
                             colliding = false;
                         } else
