@@ -110,7 +110,7 @@ public class PlaneCollisionController : MonoBehaviour
         {
             health = 0;
             cut = 1 - health / 10;
-            renderer.material.SetFloat("_Cutoff", (cut));
+            renderer.material.SetFloat("_Cutoff", cut);
             thisColor.color = new Color(1, 1, 1, 0.4f - health * 0.04f);
             if (transform.name != "Body")
             {
@@ -132,7 +132,7 @@ public class PlaneCollisionController : MonoBehaviour
                     pA = partControllersDict["Propellor"].isAttached,
                     pC = partControllersDict["Propellor"].cut,
                     score = pC.scoreLocal
-                }) ;
+                });
             } else
             {
                 DestroyedBody();
@@ -155,7 +155,7 @@ public class PlaneCollisionController : MonoBehaviour
         else
         {
             cut = 1 - health / 10;
-            renderer.material.SetFloat("_Cutoff", (cut));
+            renderer.material.SetFloat("_Cutoff", cut);
             thisColor.color = new Color(1, 1, 1, 0.4f - health * 0.04f);
             Debug.Log(0.4f - health * 0.04f);
             if (transform.name == "Elevator")
@@ -259,7 +259,7 @@ public class PlaneCollisionController : MonoBehaviour
         health = 10;
         thisColor.color = new Color(1, 1, 1, 0.4f - health * 0.04f);
         cut = 0;
-        renderer.material.SetFloat("_Cutoff", (0));
+        renderer.material.SetFloat("_Cutoff", 0);
         isAttached = true;
     }
 }
